@@ -95,7 +95,7 @@ namespace FlyOnTheWall
                 if (CountsPropertyChanged != null)
                 {
                     _counts = value;
-                    CountsPropertyChanged(this, new PropertyChangedEventArgs(progress.ToString()));
+                    CountsPropertyChanged(this, new PropertyChangedEventArgs(counts.ToString()));
                 }
             }
         }
