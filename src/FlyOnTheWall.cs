@@ -52,10 +52,9 @@ namespace FlyOnTheWall
         public Dictionary<string, string> typesNews = new Dictionary<string, string>();
         /// <summary>
         /// Static fields are computed once per process, so a long session keeps the start time and
-        /// date in every URL. The milliseconds since 1970 no longer fit in an int, and the
-        /// unchecked cast wraps the value.
+        /// date in every URL. The milliseconds since 1970 need a long.
         /// </summary>
-        private static int _unixTime = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        private static long _unixTime = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
         /// <summary>
         /// Month and day are not zero-padded, so the ninth of March gives "2024-3-9".
         /// </summary>
@@ -180,9 +179,10 @@ namespace FlyOnTheWall
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(URI);
             request.Method = "GET";
             request.UserAgent = "Mozilla/5.0 (Windows NT 5.1) AppleWebKit/537.17 (KHTML, like Gecko) Chrome/24.0.1312.57 Safari/537.17";
-            HttpWebResponse resp = (HttpWebResponse)request.GetResponse();
-            Stream responseStream = resp.GetResponseStream();
-            StreamReader reader = new StreamReader(responseStream);
+            using (HttpWebResponse resp = (HttpWebResponse)request.GetResponse())
+            using (Stream responseStream = resp.GetResponseStream())
+            using (StreamReader reader = new StreamReader(responseStream))
+            {
             _fullPage = reader.ReadToEnd();
             // After ReadToEnd the reader is at the end of the stream, so Parser runs whenever the
             // download succeeds.
@@ -190,6 +190,7 @@ namespace FlyOnTheWall
                 {
                     Parser();
                 }
+            }
             }
             catch (WebException error)
             {
