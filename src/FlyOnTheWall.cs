@@ -248,8 +248,8 @@ namespace FlyOnTheWall
 
             try
             {
-                HttpWebRequest request1 = (HttpWebRequest)result.AsyncState;
-                using (WebResponse resp = request1.EndGetResponse(result))
+                HttpWebRequest request = (HttpWebRequest)result.AsyncState;
+                using (WebResponse resp = request.EndGetResponse(result))
                 {
                     System.Console.WriteLine("ответ получен");
                     using (var reader = new StreamReader(resp.GetResponseStream()))
