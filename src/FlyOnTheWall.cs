@@ -291,7 +291,7 @@ namespace FlyOnTheWall
             {
                 // Any failure while getting or reading the response is shown as two message boxes:
                 // the message, then the stack trace.
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 MessageBox.Show(ex.StackTrace);
             }
         }
@@ -564,8 +564,7 @@ namespace FlyOnTheWall
         /// </summary>
         public string EditStringResult(string result)
         {
-            string _temp = result.Replace('(', ' ').Trim().Replace(')', ' ').Trim().Replace('+', ' ').Trim() + "\r\n";
-            return _temp;
+            return result.Replace('(', ' ').Trim().Replace(')', ' ').Trim().Replace('+', ' ').Trim() + "\r\n";
             
             
         }
